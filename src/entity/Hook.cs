@@ -1,0 +1,33 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using SharedProject1.stage;
+using SharedProject1.graphics;
+
+namespace SharedProject1.entity
+{
+    /// <summary>
+    /// Static 16x16 hook tile; it only draws, and grabbing is handled outside this class.
+    /// </summary>
+    class Hook : Entity
+    {
+        private readonly int tileId;
+
+        public Hook(Stage stage, Vector2 position, int tileId)
+            : base(stage)
+        {
+            this.position = position;
+            this.sprite = Art.BackgroundTileset;
+            SetSize(new Vector2(16, 16));
+            this.tileId = tileId;
+        }
+
+        public override void Update()
+        {
+        }
+
+        public override void Draw(SpriteBatch spriteBatch)
+        {
+            sprite.Draw(spriteBatch, position, tileId);
+        }
+    }
+}
