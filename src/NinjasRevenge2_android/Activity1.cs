@@ -3,7 +3,6 @@ using Android.OS;
 using Android.Content.PM;
 using Microsoft.Xna.Framework;
 using Android.Views;
-using Android.Widget;
 using SharedProject1;
 
 namespace NinjasRevenge2_android

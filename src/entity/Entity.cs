@@ -37,7 +37,7 @@ namespace SharedProject1.entity
         /// 3, and only a negative shrink makes it larger: shrink -2 gives an inset of 5, while
         /// shrink 2 still gives 3. The inset keeps the edge from touching walls beside the feet.
         /// </summary>
-        public Line FootLine(float shrink)
+        public Line FootLine(float shrink = 0)
         {
             return new Line(position + body.LeftBottom  + new Vector2(Math.Max( 3 - shrink,  3), 0), 
                             position + body.RightBottom + new Vector2(Math.Min(-3 - shrink, -3), 0));
@@ -46,7 +46,7 @@ namespace SharedProject1.entity
         /// <summary>
         /// Top edge, with the same inset rule as FootLine.
         /// </summary>
-        public Line HeadLine(float shrink)
+        public Line HeadLine(float shrink = 0)
         {
             return new Line(position + body.LeftTop  + new Vector2(Math.Max( 3 - shrink,  3), 0), 
                             position + body.RightTop + new Vector2(Math.Min(-3 - shrink, -3), 0));
@@ -55,13 +55,13 @@ namespace SharedProject1.entity
         /// <summary>
         /// Left edge, inset vertically by the same rule so it does not catch the floor or ceiling.
         /// </summary>
-        public Line LeftLine(float shrink)
+        public Line LeftLine(float shrink = 0)
         {
             return new Line(position + body.LeftTop    + new Vector2(0, Math.Max( 3 - shrink,  3)), 
                             position + body.LeftBottom + new Vector2(0, Math.Min(-3 - shrink, -3)));
         }
 
-        public Line RightLine(float shrink)
+        public Line RightLine(float shrink = 0)
         {
             return new Line(position + body.RightTop    + new Vector2(0, Math.Max( 3 - shrink,  3)), 
                             position + body.RightBottom + new Vector2(0, Math.Min(-3 - shrink, -3)));

@@ -495,6 +495,10 @@ namespace SharedProject1.entity
             return entities;
         }
 
+        private static bool Intersects(string text, string chars)
+        {
+            return text.IndexOfAny(chars.ToCharArray()) >= 0;
+        }
 
         private static Entity MakeCastleCeilingEntity(int tileId, Stage stage, Vector2 position)
         {

@@ -1,4 +1,3 @@
-using SharedProject1.entity.bullet;
 using SharedProject1.util;
 using System.Runtime.Serialization;
 

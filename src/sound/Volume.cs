@@ -1,5 +1,4 @@
 using SharedProject1.util;
-using SharedProject1.enums;
 using Microsoft.Xna.Framework.Content;
 
 namespace SharedProject1.sound

@@ -12,7 +12,6 @@ using SharedProject1.entity.mover.enemy;
 using SharedProject1.entity.mover.item;
 using SharedProject1.entity.mover.item.magic;
 using SharedProject1.entity.mover.player;
-using SharedProject1.entity.tile;
 using SharedProject1.game_parameter;
 using SharedProject1.input;
 using SharedProject1.util;

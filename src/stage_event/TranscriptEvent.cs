@@ -10,7 +10,6 @@ using SharedProject1.entity.mover.item;
 using SharedProject1.game_parameter;
 using SharedProject1.entity.mover.ai;
 using SharedProject1.sound;
-using SharedProject1.entity.mover.item.magic.TurtleMagic;
 using SharedProject1.input;
 using SharedProject1.effect.stage;
 

@@ -12,7 +12,6 @@ using SharedProject1.stage_event;
 using SharedProject1.graphics;
 using SharedProject1.sound;
 using SharedProject1.util;
-using SharedProject1.entity.mover.player.action;
 
 namespace SharedProject1.ui
 {

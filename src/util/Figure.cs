@@ -1,12 +1,12 @@
 using Microsoft.Xna.Framework;
 
 namespace SharedProject1.util {
-  class Figure {
+  static class Figure {
 
     /// <summary>
     /// The square is centred on center, and each coordinate is rounded half up.
     /// </summary>
-    public static Rectangle GetRect(Vector2 center, float size) {
+    public static Rectangle GetRect(this Vector2 center, float size) {
       var lefttop = center - new Vector2(size, size) / 2;
       return new Rectangle(Round(lefttop.X), Round(lefttop.Y), Round(size), Round(size));
     }

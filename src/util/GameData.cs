@@ -1,4 +1,3 @@
-using Android.Security.Keystore;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input.Touch;
 using SharedProject1.entity;
@@ -11,7 +10,6 @@ using System.IO.IsolatedStorage;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Json;
 using System.Threading.Tasks;
-using Android.Service.Wallpaper;
 using SharedProject1.sound;
 
 namespace SharedProject1.util {

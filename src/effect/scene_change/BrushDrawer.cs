@@ -72,7 +72,7 @@ namespace SharedProject1.effect.scene_change
 
             // Tinting with EffectColor keeps the stroke the same grey as the filled cover
             // rectangles.
-            spriteBatch.Draw(image, null, dest, null, null, 0, null, EffectColor, spriteEffect, 0);
+            spriteBatch.Draw(image, dest, null, EffectColor, 0, Vector2.Zero, spriteEffect, 0);
         }
 
         protected enum Direction

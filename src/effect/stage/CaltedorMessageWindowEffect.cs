@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using SharedProject1.entity;
-using SharedProject1.entity.mover.obj;
 using SharedProject1.graphics;
 using SharedProject1.stage;
 using SharedProject1.util;

@@ -1,7 +1,5 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using SharedProject1.effect.stage.player;
-using SharedProject1.entity.mover.obj;
 using SharedProject1.entity.mover.player;
 using SharedProject1.graphics;
 using SharedProject1.stage;

@@ -1,5 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using SharedProject1.graphics;
 using SharedProject1.stage;
 
 namespace SharedProject1.effect.stage

@@ -9,6 +9,8 @@ namespace SharedProject1.entity.mover.ai
 
 		private bool running;
 
+		protected static float PlaySpeed => Entity.PlaySpeed;
+
 		public abstract void Update();
 
 		public AI(Mover mover)

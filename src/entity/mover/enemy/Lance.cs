@@ -45,10 +45,13 @@ namespace SharedProject1.entity.mover.enemy
         {
             spriteBatch.Draw(
                 Art.Lance.Image,
-                destinationRectangle: new Rectangle(new Point((int)(position.X + 0.001f), (int)(position.Y + 0.001f)), new Point(Art.Lance.ChipWidth, Art.Lance.ChipHeight / 2)),
-                color: Color.White,
-                rotation: angle,
-                origin: new Vector2(Art.Lance.ChipWidth * HANDLE_POS_RATIO, Art.Lance.ChipHeight / 2)
+                new Rectangle(new Point((int)(position.X + 0.001f), (int)(position.Y + 0.001f)), new Point(Art.Lance.ChipWidth, Art.Lance.ChipHeight / 2)),
+                null,
+                Color.White,
+                angle,
+                new Vector2(Art.Lance.ChipWidth * HANDLE_POS_RATIO, Art.Lance.ChipHeight / 2),
+                SpriteEffects.None,
+                0
                 );
 
         }

@@ -4,7 +4,6 @@ using SharedProject1.entity.mover.ai;
 using SharedProject1.entity.mover.player;
 using SharedProject1.graphics;
 using SharedProject1.stage;
-using SharedProject1.util.graphics;
 using System;
 
 namespace SharedProject1.entity.mover.enemy.boss
