@@ -93,12 +93,14 @@ namespace SharedProject1
             graphics.PreferredBackBufferWidth = 1280;
             graphics.PreferredBackBufferHeight = 720;
 
-            this.updater = new Updater(this, steps, nextSteps);
+            this.updater = new UpdaterForDebug(new Updater(this, steps, nextSteps));
 
             GameData.Instance = new GameData();
             GameData.Instance.Load();
             SettingData.Instance = new SettingData();
             SettingData.Instance.Load();
+            Sound.BGMVolume = SettingData.Instance.BGMVol;
+            Sound.SEVolume = SettingData.Instance.SEVol;
         }
         public static DebugDisplay DebugDisp { get; } = new DebugDisplay();
         public static bool DisplaysDebug { get; set; } = true;

@@ -94,8 +94,18 @@ namespace Android.App
 
         protected virtual void OnRestart() { }
 
-        /// <summary>The desktop host has no view hierarchy: the game draws in its own window.</summary>
-        public void SetContentView(View view) { }
+        /// <summary>
+        /// On Android the content view is the game's view, which feeds the touch screen to
+        /// TouchPanel. Here the game draws in its own window, and the touch screen stand-in is
+        /// joined to the running game instead.
+        /// </summary>
+        public void SetContentView(View view)
+        {
+            var game = (Microsoft.Xna.Framework.Game)typeof(Microsoft.Xna.Framework.Game)
+                .GetProperty("Instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .GetValue(null);
+            game.Components.Add(new TouchScreen(game));
+        }
 
         /// <summary>What the system does when it creates the activity: it calls OnCreate.</summary>
         public void PerformCreate(Bundle savedInstanceState)

@@ -23,6 +23,7 @@ namespace SharedProject1.core {
 		/// </summary>
 		public void Update() {
 			Game1.DebugDisp.Clear();
+			AddDebugMessage();
 			Input.Update();
 			game1.GameScene.Update();
 			View.Update(game1.effect);

@@ -127,7 +127,7 @@ namespace SharedProject1.util {
     public void Load() {
       saveGameStorage = IsolatedStorageFile.GetUserStoreForApplication();
       if (saveGameStorage.FileExists("saveData.json")) {
-        isoStream = new IsolatedStorageFileStream("saveData.json", FileMode.Open, FileAccess.Read);
+        isoStream = new IsolatedStorageFileStream("saveData.json", FileMode.Open, FileAccess.Read, saveGameStorage);
         ser = new DataContractJsonSerializer(typeof(GameData));
         // Replaces Instance with the object read from the file, not this object. An older file
         // with different array lengths is loaded as it is.
@@ -152,7 +152,7 @@ namespace SharedProject1.util {
         isoStore.DeleteFile("saveData.json");
       }
 
-      isoStream = new IsolatedStorageFileStream("saveData.json", FileMode.OpenOrCreate, FileAccess.Write);
+      isoStream = new IsolatedStorageFileStream("saveData.json", FileMode.OpenOrCreate, FileAccess.Write, isoStore);
       ser = new DataContractJsonSerializer(typeof(GameData));
 
       // This serializes the static Instance, not this.

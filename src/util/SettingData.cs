@@ -50,7 +50,7 @@ namespace SharedProject1.util {
     public void Load() {
       saveGameStorage = IsolatedStorageFile.GetUserStoreForApplication();
       if (saveGameStorage.FileExists("settingData.json")) {
-        isoStream = new IsolatedStorageFileStream("settingData.json", FileMode.Open, FileAccess.Read);
+        isoStream = new IsolatedStorageFileStream("settingData.json", FileMode.Open, FileAccess.Read, saveGameStorage);
         ser = new DataContractJsonSerializer(typeof(SettingData));
         // Like GameData, this replaces Instance with the object read from the file.
         Instance = (SettingData)ser.ReadObject(isoStream);
@@ -60,17 +60,17 @@ namespace SharedProject1.util {
         // Reset saves Instance, not this object, so Instance must refer to this object beforehand.
         Reset();
       }
-      saveGameStorage.Dispose();
 
       // Dumps the stored file to the console after loading. OpenOrCreate creates an empty file if
       // one is somehow missing.
-      using (var sr = new StreamReader(new IsolatedStorageFileStream("settingData.json", FileMode.OpenOrCreate, FileAccess.Read))) {
+      using (var sr = new StreamReader(new IsolatedStorageFileStream("settingData.json", FileMode.OpenOrCreate, FileAccess.Read, saveGameStorage))) {
         Console.WriteLine(">>>Loaded Data>>>");
         while (!sr.EndOfStream) {
           Console.WriteLine(sr.ReadLine());
         }
         Console.WriteLine("<<<Loaded Data<<<");
       }
+      saveGameStorage.Dispose();
     }
 
     public void Save() {
@@ -82,7 +82,7 @@ namespace SharedProject1.util {
         isoStore.DeleteFile("settingData.json");
       }
 
-      isoStream = new IsolatedStorageFileStream("settingData.json", FileMode.OpenOrCreate, FileAccess.Write);
+      isoStream = new IsolatedStorageFileStream("settingData.json", FileMode.OpenOrCreate, FileAccess.Write, isoStore);
       ser = new DataContractJsonSerializer(typeof(SettingData));
 
       // This writes the static Instance and not this, so changes must be made on Instance.
