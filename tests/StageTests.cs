@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Android.Views;
 using Microsoft.Xna.Framework.Input;
 using SharedProject1.entity.mover;
 using SharedProject1.input;
@@ -121,6 +122,31 @@ public class StageTests
 
             WalkTo(game, 0);
             Assert.True(StepUntil(game, () => Stage.StageNumber == 100 && Stage.player.canMove, 300));
+        }
+    }
+
+    [Fact]
+    public void AMoveTapAtALadderStartsTheClimbAndUpClimbsIt()
+    {
+        using (var game = new GameFixture())
+        {
+            var screen = game.Game.Components.OfType<TouchScreen>().Single();
+            screen.Enabled = false;   // the test's finger instead of the desktop mouse
+            StartInHub(game);
+            EnterDoor(game, 232, 1);
+            Stage.player.position = Stage.ladders.OrderByDescending(l => l.position.Y).First().position;
+            game.Step(30);
+
+            screen.Feed(TouchTests.Finger(640, 200, true));   // away from the on-screen buttons
+            game.Step(2);
+            screen.Feed(TouchTests.Finger(640, 200, false));
+            game.Step();
+            Assert.True(Stage.player.climbingLadder);
+
+            float y = Stage.player.position.Y;
+            game.Press(Keys.Up, 30);
+            Assert.True(Stage.player.climbingLadder);
+            Assert.True(Stage.player.position.Y < y - 16);
         }
     }
 

@@ -8,7 +8,7 @@ using Xunit;
 
 public class TouchTests
 {
-    private static MouseState Finger(int x, int y, bool down)
+    internal static MouseState Finger(int x, int y, bool down)
     {
         return new MouseState(x, y, 0, down ? ButtonState.Pressed : ButtonState.Released,
             ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released);

@@ -98,7 +98,7 @@ namespace SharedProject1.entity.mover.ai
             player.acceleration.Y = mover.GRAVITY;
             // A move touch that ended while overlapping a ladder starts climbing; the sound plays
             // only on the first frame of climbing.
-            if (Input.Input.touches.ContainsKey(Input.Input.CurrentUI.moveId) && Input.Input.touches[Input.Input.CurrentUI.moveId].lastState == Input.Input.TouchState.End && player.canMove && player.hitLadder)
+            if (Input.Input.touches.ContainsKey(Input.Input.CurrentUI.moveId) && Input.Input.touches[Input.Input.CurrentUI.moveId].State == Input.Input.TouchState.End && player.canMove && player.hitLadder)
             {
                 if (!player.climbingLadder)
                 {
