@@ -8,6 +8,7 @@ using SharedProject1.input;
 using SharedProject1.sound;
 using SharedProject1.sound.bgm;
 using SharedProject1.stage;
+using SharedProject1.ui;
 using SharedProject1.util;
 using Xunit;
 
@@ -177,8 +178,23 @@ public class StageTests
             Assert.True(StepUntil(game, () => Stage.boss.position.Y < 400, 600));
             Assert.Same(Sound.Boss, Sound.CurrentBGM);
 
-            Stage.boss.Tail.hp = 0;
-            Assert.True(StepUntil(game, () => Stage.StageNumber == 27, 600));
+            // The first form falls to sword taps on its tail, from beside it where the player stands.
+            var screen = game.Game.Components.OfType<TouchScreen>().Single();
+            screen.Enabled = false;
+            Assert.True(StepUntil(game, () => Input.CurrentUI is GameUI, 600));
+            var button = ((GameUI)Input.CurrentUI).AttackButton.rect.Center;
+            for (int i = 0; i < 300 && Stage.StageNumber == 26; i++)
+            {
+                var tail = Stage.boss.Tail.position;
+                if (!Stage.player.canMove || tail.Y < 497 || tail.Y > 528) { game.Step(10); continue; }
+                WalkTo(game, tail.X - 14);
+                if (Stage.player.lookLeft) game.Press(Keys.Right);
+                screen.Feed(TouchTests.Finger(button.X, button.Y, true));
+                game.Step();
+                screen.Feed(TouchTests.Finger(button.X, button.Y, false));
+                game.Step(30);
+            }
+            Assert.Equal(27, Stage.StageNumber);
             game.Step(200);
             Stage.boss.ReversedScale.hp = 0;
             Assert.True(StepUntil(game, () => Stage.StageNumber == 0, 9000));
