@@ -59,6 +59,15 @@ public class StageTests
             game.Press(Stage.player.position.X < x ? Keys.Right : Keys.Left, 2);
     }
 
+    /// <summary>One short touch through the touch stand-in, as a finger taps the screen.</summary>
+    private static void Tap(GameFixture game, TouchScreen screen, int x, int y)
+    {
+        screen.Feed(TouchTests.Finger(x, y, true));
+        game.Step(2);
+        screen.Feed(TouchTests.Finger(x, y, false));
+        game.Step();
+    }
+
     private static void EnterDoor(GameFixture game, float x, int stageNum)
     {
         WalkTo(game, x);
@@ -138,10 +147,7 @@ public class StageTests
             Stage.player.position = Stage.ladders.OrderByDescending(l => l.position.Y).First().position;
             game.Step(30);
 
-            screen.Feed(TouchTests.Finger(640, 200, true));   // away from the on-screen buttons
-            game.Step(2);
-            screen.Feed(TouchTests.Finger(640, 200, false));
-            game.Step();
+            Tap(game, screen, 640, 200);   // away from the on-screen buttons
             Assert.True(Stage.player.climbingLadder);
 
             float y = Stage.player.position.Y;
@@ -189,9 +195,7 @@ public class StageTests
                 if (!Stage.player.canMove || tail.Y < 497 || tail.Y > 528) { game.Step(10); continue; }
                 WalkTo(game, tail.X - 14);
                 if (Stage.player.lookLeft) game.Press(Keys.Right);
-                screen.Feed(TouchTests.Finger(button.X, button.Y, true));
-                game.Step();
-                screen.Feed(TouchTests.Finger(button.X, button.Y, false));
+                Tap(game, screen, button.X, button.Y);
                 game.Step(30);
             }
             Assert.Equal(27, Stage.StageNumber);
