@@ -191,13 +191,17 @@ namespace SharedProject1
             this.spriteBatch.End();
 
             // i starts at 0, so with no post drawers the final blit reads target 0. Each post
-            // drawer flips the bound target and clears it to transparent.
+            // drawer flips the bound target, clears it to transparent and draws the other target
+            // into it; one that returns false stays for the next frame.
             int i = 0;
             foreach (PostDrawer pDraw in this.postDraws)
             {
                 i = (i + 1) % 2;
                 GraphicsDevice.SetRenderTarget(this.renderTarget[i]);
                 GraphicsDevice.Clear(Color.Transparent);
+                if (!pDraw.draw(this.renderTarget[1 - i], this.spriteBatch)) {
+                    this.nextPostDraws.Add(pDraw);
+                }
             }
 
             // Post drawers registered this frame take effect next frame.

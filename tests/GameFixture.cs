@@ -19,7 +19,7 @@ public sealed class GameFixture : IDisposable
     public Activity1 Activity { get; } = new Activity1();
 
     // The list that MonoGame's SDL platform fills from key events; Keyboard.GetState reads it.
-    private static List<Keys> keys => (List<Keys>)typeof(Keyboard)
+    internal static List<Keys> keys => (List<Keys>)typeof(Keyboard)
         .GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
     public GameFixture()

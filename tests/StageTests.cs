@@ -2,8 +2,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Android.Views;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using SharedProject1.entity.mover;
+using SharedProject1.entity.mover.enemy;
+using SharedProject1.entity.mover.enemy.boss.state;
+using SharedProject1.entity.mover.item;
 using SharedProject1.input;
 using SharedProject1.sound;
 using SharedProject1.sound.bgm;
@@ -158,6 +162,82 @@ public class StageTests
     }
 
     [Fact]
+    public void AFlickHeldStillBeforeItsReleaseThrowsAShurikenWithoutNaN()
+    {
+        using (var game = new GameFixture())
+        {
+            var screen = game.Game.Components.OfType<TouchScreen>().Single();
+            screen.Enabled = false;
+            StartInHub(game);
+            EnterDoor(game, 232, 1);
+            var button = ((GameUI)Input.CurrentUI).AttackButton.rect.Center;
+
+            screen.Feed(TouchTests.Finger(button.X, button.Y, true));
+            game.Step(2);
+            screen.Feed(TouchTests.Finger(button.X - 200, button.Y - 200, true));
+            game.Step(15);   // longer than the touch's position history
+            screen.Feed(TouchTests.Finger(button.X - 200, button.Y - 200, false));
+
+            Assert.True(StepUntil(game, () => Stage.player.shuriken != null, 30));
+            Assert.False(float.IsNaN(Stage.player.shuriken.velocity.X));
+        }
+    }
+
+    [Fact]
+    public void LeavingHookModeWhileSwingingAndPressingUpDropsTheHook()
+    {
+        using (var game = new GameFixture())
+        {
+            StartInHub(game);
+            EnterDoor(game, 232, 1);
+            ((GameUI)Input.CurrentUI).setItemManager(ItemManager.FlickItem.GrapplingHook);
+            var player = Stage.player;
+            var anchor = Stage.hooks.First();
+            player.position = anchor.position + new Vector2(0, 40);
+            player.hook = new GrapplingHook(Stage, player) { HookedEntity = anchor };
+            player.AddEntity(player.hook);
+            Assert.True(StepUntil(game, () => player.hook.HangOnHook && !player.landing, 30));
+
+            // The UI reads keys a frame late, so Q held into the frame that adds Up leaves hook
+            // mode in the same frame as Up is pressed.
+            GameFixture.keys.Add(Keys.Q);
+            game.Step();
+            GameFixture.keys.Add(Keys.Up);
+            game.Step();
+            GameFixture.keys.Clear();
+            game.Step();
+
+            Assert.Null(player.hook);
+        }
+    }
+
+    [Fact]
+    public void AnAirborneWaitingLancerSlowsDownSideways()
+    {
+        using (var game = new GameFixture())
+        {
+            StartInHub(game);
+            EnterDoor(game, 232, 1);
+            var lancer = new Lancer(Stage, Stage.player.position + new Vector2(400, -100));
+            Stage.Add(lancer);
+            game.Step();
+            lancer.velocity.X = 2;
+            game.Step(5);
+
+            Assert.False(lancer.landing);
+            Assert.InRange(lancer.velocity.X, 0, 2);
+        }
+    }
+
+    [Fact]
+    public void TheBossHeadFacingRightAimsNoFurtherThanStraightDownAtAPlayerBehindIt()
+    {
+        var limit = typeof(ShootOutFire1).GetMethod("LimitAngleToPlayer", BindingFlags.NonPublic | BindingFlags.Instance);
+        float angle = (float)limit.Invoke(new ShootOutFire1(), new object[] { -2.5f, false });
+        Assert.InRange(angle, -MathHelper.PiOver2, MathHelper.PiOver2);
+    }
+
+    [Fact]
     public void ThePlayersDeathReloadsTheStage()
     {
         using (var game = new GameFixture())
@@ -199,6 +279,11 @@ public class StageTests
                 game.Step(30);
             }
             Assert.Equal(27, Stage.StageNumber);
+            Assert.False(Stage.player.canMove);   // held through the rest of the cutscene
+            Assert.True(Stage.player.IsInvinsible);
+            Assert.True(StepUntil(game, () => !Stage.boss.onEvent, 300));
+            Assert.True(Stage.player.canMove);
+            Assert.False(Stage.player.IsInvinsible);
             game.Step(200);
             Stage.boss.ReversedScale.hp = 0;
             Assert.True(StepUntil(game, () => Stage.StageNumber == 0, 9000));

@@ -104,8 +104,10 @@ namespace SharedProject1.effect
 					var before = i > 0 ? trackingPoints[i] - trackingPoints[i - 1] : Vector2.Zero;
 					var current = i < trackingPointLength - 1 ? trackingPoints[i + 1] - trackingPoints[i] : Vector2.Zero;
 					// Averages the incoming and outgoing directions to get a smooth bend; two
-					// identical points give a zero vector and a NaN normal.
-					var middle = Vector2.Normalize(before + current);
+					// identical points give a zero vector, which is left unnormalized so that
+					// point has zero width instead of a NaN normal.
+					var middle = before + current;
+					if (middle != Vector2.Zero) middle.Normalize();
 					var orthogonal = new Vector2(middle.Y, -middle.X);
 
 					vertexData[i * 2].Position = new Vector3(trackingPoints[i] - orthogonal * width / 2, 0);

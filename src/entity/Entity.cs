@@ -33,9 +33,10 @@ namespace SharedProject1.entity
         public abstract void Update();
 
         /// <summary>
-        /// Bottom edge inset from each corner by max(3 - shrink, 3). The inset is always at least
-        /// 3, and only a negative shrink makes it larger: shrink -2 gives an inset of 5, while
-        /// shrink 2 still gives 3. The inset keeps the edge from touching walls beside the feet.
+        /// Bottom edge inset from the left corner by max(3 - shrink, 3) and from the right corner
+        /// by max(3 + shrink, 3). Stage passes the mover's velocity as shrink, so the end it moves
+        /// toward is pulled in by its speed: shrink -2 gives insets of 5 and 3, shrink 2 gives 3
+        /// and 5. The inset keeps the edge from touching walls beside the feet.
         /// </summary>
         public Line FootLine(float shrink = 0)
         {

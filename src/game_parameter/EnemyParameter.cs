@@ -419,6 +419,7 @@ namespace SharedProject1.game_parameter
             {
                 maxHp                = OutlierF;
                 repeatFrame          = OutlierI;
+                range                = OutlierF;
                 bulletSpeed          = OutlierF;
                 bulletAtk            = OutlierF;
             }

@@ -107,6 +107,7 @@ namespace SharedProject1.game_parameter
             jumpSpeed            = OutlierF;
             jumpSpeedOnLadder    = OutlierF;
             jumpSpeedOnWall      = OutlierF;
+            walkAcceleration     = OutlierF;
             accelerationInAir    = OutlierF;
             floorReduction       = OutlierF;
             airReduction         = OutlierF;
@@ -182,6 +183,7 @@ namespace SharedProject1.game_parameter
             {
                 maxRopeDistance      = OutlierF;
                 minRopeDistance      = OutlierF;
+                minRopeDistanceDragon = OutlierF;
                 stretchSpeed         = OutlierF;
                 pullSpeed            = OutlierF;
             }

@@ -41,8 +41,10 @@ namespace SharedProject1.graphics {
 		}
 		void UpdateID() {
 			// updatesId latches the advance so the id moves once per interval even while the frame
-			// stays on its last integer for several ticks. An interval of 1 advances every call.
-			if( ((int)frame >= interval - 1 && !updatesId) || interval == 1 ) {
+			// stays on its last integer for several ticks. A frame that wraps on this tick also
+			// advances, so a PlaySpeed that skips interval - 1 still steps. An interval of 1
+			// advances every call.
+			if( (((int)frame >= interval - 1 || frame + Entity.PlaySpeed >= interval) && !updatesId) || interval == 1 ) {
 				updatesId = true;
 				id++;
 				if( id == endID + 1 ) {
@@ -80,6 +82,7 @@ namespace SharedProject1.graphics {
 			return ((min <= value) && !(value > max));
 		}
 		public void SetLoopInfo(int startID, int endID, int loopID) {
+			this.startID = startID;
 			this.endID = endID;
 			this.loopID = loopID;
 			id = startID;

@@ -136,10 +136,11 @@ namespace SharedProject1.graphics
 
         private void UpdateID()
         {
-            // A step happens only on a call where the integer part of frame equals interval - 1.
+            // A step happens on a call where the integer part of frame equals interval - 1, or
+            // where frame wraps on this call, so a PlaySpeed that skips that integer still steps.
             // updatesId stops a slow PlaySpeed from stepping twice, such as 0.5 at frame 3.0 and
-            // then 3.5. A PlaySpeed large enough to skip that integer gives no step on that pass.
-            if ((int)frame == interval - 1 && !updatesId)
+            // then 3.5.
+            if (((int)frame == interval - 1 || frame + SharedProject1.entity.Entity.PlaySpeed >= interval) && !updatesId)
             {
                 // Cleared on each step, so the flag only describes the latest step. When not
                 // looping, every further step clamps again and sets it back to true.
@@ -200,8 +201,8 @@ namespace SharedProject1.graphics
         public void InitAnimation()
         {
             frame = 0;
-            // hasFinished and updatesId are left as they are, so HasFinished can stay true until
-            // the next id step.
+            // updatesId is left as it is; a replay has not finished yet.
+            hasFinished = false;
             id = isReverse ? loopMaxID : loopMinID;
         }
 

@@ -48,8 +48,12 @@ namespace SharedProject1.graphics
         {
             this.effect = effect;
             this.img = new Texture2D(Game1.Instance.GraphicsDevice, width, height);
-            this.spriteWidth = width;
-            this.spriteHeight = height;
+            // The whole texture is one chip.
+            ChipWidth = width;
+            ChipHeight = height;
+            this.chipSize = new Vector2(width, height);
+            this.spriteWidth = 1;
+            this.spriteHeight = 1;
         }
 
         public void Draw(SpriteBatch spriteBatch, Vector2 position, int id, Vector2 origin, SpriteEffects effect)

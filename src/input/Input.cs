@@ -144,11 +144,11 @@ namespace SharedProject1.input
                         break;
                 }
 
-                // On a new press the older entries are reset to the current position, so the
-                // history does not span the jump from where the cursor was.
+                // On a new press every entry is reset to the current position, so after the shift
+                // below the history does not span the jump from where the cursor was.
                 if (State == MouseClickState.Begin)
                 {
-                    for (var i = 1; i < MOUSE_DELAY_FRAME; i++)
+                    for (var i = 0; i < MOUSE_DELAY_FRAME; i++)
                     {
                         Positions[i] = new Vector2(mouseState.X, mouseState.Y);
                     }

@@ -51,7 +51,7 @@ namespace SharedProject1.stage
             {
                 // Slow mode is cleared off the game screen because ProcessSlowModeInputByButton
                 // returns early there and would never see the button release.
-                SlowMode = false;
+                StopSlowMode(player);
             }
 
             // 実速度

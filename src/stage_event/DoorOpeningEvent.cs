@@ -60,7 +60,7 @@ namespace SharedProject1.stage_event {
             }
             Sound.OpenWall.Play();
             //カメラのもとにもどす
-            SetCameraPosition(position);
+            SetCameraPosition(player.position);
             //少し待つ
             for (int i = 0; i < 50; ++i) {
                 yield return EventManager.Message.Running;

@@ -462,7 +462,7 @@ namespace SharedProject1.ui
                     }
                 }
                 // Keyboard shortcuts call the same _end actions, but only once the fade-in is
-                // complete. Pressing W skips the stage check that hides Restart.
+                // complete. W keeps the stage check that hides Restart.
                 if (Input.WasKeyPressed(Keys.I))
                 {
                     Menu_end();
@@ -471,7 +471,7 @@ namespace SharedProject1.ui
                 {
                     Menu_Setting_end();
                 }
-                if (Input.WasKeyPressed(Keys.W))
+                if (Input.WasKeyPressed(Keys.W) && player.stage.StageNumber / 100 != 1 && player.stage.StageNumber != 300)
                 {
                     Menu_Restart_end();
                 }

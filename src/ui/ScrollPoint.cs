@@ -33,7 +33,7 @@ namespace SharedProject1.ui
             this.id = id;
             texture = Art.ScrollPoint;
             texture2 = Art.ScrollPoint2;
-            circle = new Circle(new Vector2(left, top) + new Vector2(radius, radius), 4 * radius);
+            circle = new Circle(new Vector2(left, top), 4 * radius);
             frameRect = new Rectangle((int)circle.position.X-4*radius, (int)circle.position.Y - 4*radius, 8 * radius, 8 * radius);
             isLinked = false;
 

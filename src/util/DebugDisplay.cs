@@ -42,9 +42,9 @@ namespace SharedProject1.util
 			{
 				// MaxNumMsg also serves as the line spacing, 30 px.
 				var drawPos = new Vector2(0, MaxNumMsg * i);
-				spriteBatch.DrawString(Art.Font, this.msgList[i], drawPos, Color.White);
-				// This black copy is offset by 1 px and drawn after the white text.
+				// This black copy is offset by 1 px and drawn before the white text, as its shadow.
 				spriteBatch.DrawString(Art.Font, this.msgList[i], drawPos + Vector2.One, Color.Black);
+				spriteBatch.DrawString(Art.Font, this.msgList[i], drawPos, Color.White);
 			}
 		}
 	}

@@ -111,6 +111,7 @@ namespace SharedProject1.sound.bgm
             if (IsPlaying())
             {
                 this.pausePos = TimeSpan.Zero;
+                isIntro = true;
                 MediaPlayer.Stop();
                 SetUpAfterStop();
             }

@@ -203,6 +203,10 @@ namespace SharedProject1.stage_event.boss
 
 
             EventManager.SetStage(27);
+            // The new stage brings a new player, which is held the same way for the rest of the
+            // cutscene.
+            SetPlayerCanControl(false);
+            player.IsInvinsible = true;
             InitCameraPosition(cameraPosition);
             stage.boss.onEvent = true;
             stage.boss.nextState = -1;
@@ -235,6 +239,8 @@ namespace SharedProject1.stage_event.boss
 
             stage.boss.onEvent = false;
             stage.boss.nextState = 5;
+            SetPlayerCanControl(true);
+            player.IsInvinsible = false;
 
             yield return EventManager.Message.End;
         }

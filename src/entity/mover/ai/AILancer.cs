@@ -170,9 +170,7 @@ namespace SharedProject1.entity.mover.ai
                 Lancer lancer = ai.lancer;
 
                 if (!lancer.landing) {
-                    // Unlike the other states this adds the coefficient without a minus sign and
-                    // without PlaySpeed.
-                    lancer.velocity.X += ai.AIR_RESIST_COE * lancer.velocity.X;
+                    lancer.velocity.X += -ai.AIR_RESIST_COE * lancer.velocity.X * PlaySpeed;
                     return this;
                 } else {
                     // On the ground the horizontal speed resets to the ground's own velocity each

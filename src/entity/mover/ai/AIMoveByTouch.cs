@@ -180,7 +180,8 @@ namespace SharedProject1.entity.mover.ai
                 {
                     ProcessClimbingTheLadder();
                 }
-                if (!dead && !landing && !touchingWall && !sliding && hangOnHook)
+                // ProcessUseItem may have released the hook this frame.
+                if (!dead && !landing && !touchingWall && !sliding && hangOnHook && player.hook != null)
                 {
                     ProcessSwinging();
                 }
@@ -291,9 +292,10 @@ namespace SharedProject1.entity.mover.ai
             if(InputIsUseItem() && player.canMove)
             {
                 // The flick direction is the newest touch position minus the one MOUSE_DELAY_FRAME
-                // - 1 samples back, scaled to length 5.7 and snapped to eight directions.
+                // - 1 samples back, scaled to length 5.7 and snapped to eight directions. A touch
+                // that did not move keeps a zero vector.
                 FlickVector = Input.Input.CurrentUI as GameUI != null && Input.Input.touches.ContainsKey(ui.attackId) ? Input.Input.touches[ui.attackId].Positions[0] - Input.Input.touches[ui.attackId].Positions[Input.Input.MOUSE_DELAY_FRAME - 1] : Vector2.Zero;
-                FlickVector *= 5.7f / FlickVector.Length();
+                if (FlickVector != Vector2.Zero) FlickVector *= 5.7f / FlickVector.Length();
                 FlickVector = convertVector(FlickVector);
                 // With inverted gravity the throw direction is mirrored so the flick stays
                 // relative to the player's view.

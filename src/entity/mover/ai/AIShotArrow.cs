@@ -220,6 +220,7 @@ namespace SharedProject1.entity.mover.ai
                 float vy = MAX_ARROW_VY;
                 // Fallback: full upward speed, with horizontal speed set from flight time to reach
                 // dx, plus a small random spread.
+                Rand = util.MyRandom.Unif(0, 1 << 9);
                 archer.Aim.X = dx / (gravity * vy / 2 + (float)Math.Sqrt(vy * vy / (gravity * gravity) + Math.Abs(dy) / gravity)) / 2 + dx * (Rand - (1 << 8)) / diffusion;
             }
         }

@@ -23,7 +23,7 @@ namespace SharedProject1.entity.mover.enemy
                                        new Vector2((float)0.707, (float)-0.707),
                                        new Vector2(1, 0),
                                        new Vector2((float)0.707, (float)0.707),
-                                       new Vector2(0, (float)0.707),
+                                       new Vector2(0, 1),
                                        new Vector2((float)-0.707, (float)0.707),
                                        new Vector2(-1, 0),
                                        new Vector2((float)-0.707, (float)-0.707)

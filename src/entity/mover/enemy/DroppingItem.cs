@@ -35,9 +35,8 @@ namespace SharedProject1.entity.mover.enemy
             var item = new ItemRecovery(stage, entity.position, true, 0, 9);
             // Subtracting makes the item move upward, since Y grows downward.
             item.velocity.Y -= DropItemInitSpeedY;
-            // Sideways speed is between -1 and 1; DropItemSpeedXMin and DropItemSpeedXMax are read
-            // but the range here is fixed.
-            item.velocity.X += RandSign()*MyRandom.Unif(0, 1);
+            // Sideways speed is between DropItemSpeedXMin and DropItemSpeedXMax, either way.
+            item.velocity.X += RandSign()*MyRandom.Unif(DropItemSpeedXMin, DropItemSpeedXMax);
             stage.Add(item);
         }
 

@@ -81,8 +81,8 @@ namespace SharedProject1.entity.mover.enemy.boss.state
 
         /// <summary>
         /// Angles are in radians: 1.5707964 is π/2 and 6.2831855 is 2π. Facing left, the angle is
-        /// moved into the left half from π/2 upward. Facing right, anything above π/2 is cut to
-        /// π/2.
+        /// moved into the left half from π/2 upward. Facing right, it is moved the same way and
+        /// then anything above π/2 is cut to π/2.
         /// </summary>
         private float LimitAngleToPlayer(float angleToPlayer, bool looksLeft)
         {
@@ -99,13 +99,13 @@ namespace SharedProject1.entity.mover.enemy.boss.state
             }
             else
             {
-                if (angleToPlayer > 1.5707964f)
-                {
-                    angleToPlayer = 1.5707964f;
-                }
                 if (angleToPlayer < -1.5707964f)
                 {
                     angleToPlayer += 6.2831855f;
+                }
+                if (angleToPlayer > 1.5707964f)
+                {
+                    angleToPlayer = 1.5707964f;
                 }
             }
             return angleToPlayer;
@@ -159,13 +159,13 @@ namespace SharedProject1.entity.mover.enemy.boss.state
             angleToPlayer = LimitAngleToPlayer(angleToPlayer, !head.placedLeft);
             for (float i = 0f; i < 20f; i += Mover.PlaySpeed)
             {
-                // Dividing by PlaySpeed would blow up when the game is paused, so turning is
-                // skipped then.
+                // Turning is skipped while the game is paused.
                 if (Mover.PlaySpeed > 0.001f)
                 {
-                    // Closes a tenth of the angle gap per step. The first loop aims once; the next
-                    // loop keeps tracking the player while the head holds still.
-                    head.orientation += (angleToPlayer - head.orientation) / 10f / Mover.PlaySpeed;
+                    // Closes a tenth of the angle gap per step at full speed, less in slow motion.
+                    // The first loop aims once; the next loop keeps tracking the player while the
+                    // head holds still.
+                    head.orientation += (angleToPlayer - head.orientation) / 10f * Mover.PlaySpeed;
                 }
                 head.velocity = GetHeadVelocity(2, 1f, head);
                 yield return head;
@@ -177,7 +177,7 @@ namespace SharedProject1.entity.mover.enemy.boss.state
                 angleToPlayer = LimitAngleToPlayer(angleToPlayer, !head.placedLeft);
                 if (Mover.PlaySpeed > 0.001f)
                 {
-                    head.orientation += (angleToPlayer - head.orientation) / 10f / Mover.PlaySpeed;
+                    head.orientation += (angleToPlayer - head.orientation) / 10f * Mover.PlaySpeed;
                 }
                 head.velocity = GetHeadVelocity(2, 1f, head);
                 yield return head;
