@@ -51,7 +51,6 @@ public class DrawingTests
         Entity.PlaySpeed = 1;
         var anime = new Animation(null, 4, 0, 3);
         anime.SetLoopInfo(2, 3, 2);
-        anime.Update();
         anime.InitAnimation();
         Assert.Equal(2, anime.currentId);
 
