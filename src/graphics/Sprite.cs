@@ -44,16 +44,11 @@ namespace SharedProject1.graphics
             this.spriteHeight = img.Height / chipHeight;
             this.effect = null;
         }
+        // The whole texture is one chip.
         public Sprite(Effect effect, int width, int height)
+            : this(new Texture2D(Game1.Instance.GraphicsDevice, width, height), width, height)
         {
             this.effect = effect;
-            this.img = new Texture2D(Game1.Instance.GraphicsDevice, width, height);
-            // The whole texture is one chip.
-            ChipWidth = width;
-            ChipHeight = height;
-            this.chipSize = new Vector2(width, height);
-            this.spriteWidth = 1;
-            this.spriteHeight = 1;
         }
 
         public void Draw(SpriteBatch spriteBatch, Vector2 position, int id, Vector2 origin, SpriteEffects effect)
