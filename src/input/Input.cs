@@ -403,10 +403,7 @@ namespace SharedProject1.input
             return CurrentUI.IsMouseClicked();
         }
 
-        /// <summary>
-        /// Despite its name, this stores the stage number.
-        /// </summary>
-        public static void GetStageNum(int stageNum)
+        public static void SetStageNum(int stageNum)
         {
             StageNumber = stageNum;
         }

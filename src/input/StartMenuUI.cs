@@ -358,13 +358,13 @@ namespace SharedProject1.input {
 			RenderTarget2D target = new RenderTarget2D(device, (int)size.X, (int)size.Y);
 			RenderTargetBinding[] originalRenderTargets = device.GetRenderTargets();
 
-			SpriteBatch spriteBatchh = Game1.Instance.spriteBatch;
+			SpriteBatch spriteBatch = Game1.Instance.spriteBatch;
 
 			device.SetRenderTarget(target);
 			device.Clear(Color.Transparent);
-			spriteBatchh.Begin();
-			messageStringDrawer.Draw(spriteBatchh);
-			spriteBatchh.End();
+			spriteBatch.Begin();
+			messageStringDrawer.Draw(spriteBatch);
+			spriteBatch.End();
 
 			device.SetRenderTargets(originalRenderTargets);
 			return target;

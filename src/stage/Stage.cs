@@ -82,7 +82,7 @@ namespace SharedProject1.stage
             GameParameter.Load(context);
             effectManager = new StageEffectManager(this);
             StageNumber = stageNo;
-            Input.GetStageNum(StageNumber);
+            Input.SetStageNum(StageNumber);
             
             GameData.Instance.Load();
 
