@@ -343,8 +343,7 @@ namespace SharedProject1.graphics
             // Five entries means files Menu_Magic0 through Menu_Magic4.
             for(int i = 0; i < Menu_Magic.Length;i++)
             {
-                Texture2D t = content.Load<Texture2D>("graphics/UI/Menu_Magic" + i.ToString());
-                Menu_Magic[i] = t;
+                Menu_Magic[i] = content.Load<Texture2D>("graphics/UI/Menu_Magic" + i.ToString());
             }
             #endregion
 
@@ -377,17 +376,14 @@ namespace SharedProject1.graphics
             COButton = content.Load<Texture2D>("graphics/UI/COButton");
             SoundRoomButton = content.Load<Texture2D>("graphics/UI/SoundRoomButton");
             NinjaUI = content.Load<Texture2D>("graphics/UI/ninjaUI");
-            // The bound is written as 4 rather than MagicIcon.Length. It matches the array size of
-            // 4 today, so changing one means changing the other, or an index error or unloaded
-            // slot follows. The files are MagicIcon_0 through MagicIcon_3, with an underscore
-            // unlike the other numbered sets.
-            for(int i = 0; i < 4; i++)
+            // The files are MagicIcon_0 through MagicIcon_3, with an underscore unlike the other
+            // numbered sets.
+            for(int i = 0; i < MagicIcon.Length; i++)
             {
                 MagicIcon[i] = content.Load<Texture2D>("graphics/UI/MagicIcon_"+i.ToString());
             }
-            // The bound is written as 3, matching the NumTimes array length. The files are
-            // NumTimes0 through NumTimes2.
-            for(int i = 0; i < 3; i++)
+            // The files are NumTimes0 through NumTimes2.
+            for(int i = 0; i < NumTimes.Length; i++)
             {
                 NumTimes[i] = content.Load<Texture2D>("graphics/UI/NumTimes" + i.ToString());
             }
