@@ -95,7 +95,7 @@ namespace SharedProject1.sound
         private static void LoadBGM(ContentManager content, AllJsonLoopInfo allJsonLoopInfo)
         {
             // This lets the players swap the current track without a public setter on CurrentBGM.
-            Action<IBGMPlayer> changeCurrentBGM = hoge => { CurrentBGM = hoge; };
+            Action<IBGMPlayer> changeCurrentBGM = player => { CurrentBGM = player; };
             BGMLoader bgmLoader = new BGMLoader(content, volumeData, changeCurrentBGM);
 
             Title = bgmLoader.Load("bgm/title", true);

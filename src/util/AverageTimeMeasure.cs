@@ -48,7 +48,7 @@ namespace SharedProject1.util
             this.sw.Stop();
 
             var elapsedTicks = this.sw.ElapsedTicks;
-            this.measuredTime.Enqueue(this.sw.ElapsedTicks);
+            this.measuredTime.Enqueue(elapsedTicks);
             this.sum += elapsedTicks;
 
             if (this.measuredTime.Count > this.num)

@@ -70,7 +70,6 @@ namespace SharedProject1.util
         }
         public Ease bounce()
         {
-            Func oldFunc = (Func)func.Clone();
             // Uses raw t, not the previous curve, so any earlier modifiers are discarded. At t=1
             // it gives 7.5625*(0.5/11)^2 + 0.984375, which is about 1.
             this.func = t => t < (4 / 11.0) ? (121 * t * t) / 16f
@@ -95,7 +94,6 @@ namespace SharedProject1.util
             float c = vf;
             float d = 1f - vf;
             float T = 2f * (vf - 1) / (vf - vs);
-            Func oldFunc = (Func)func.Clone();
             this.func = t => t < T ? a * t * t + b * t
                 : c * t + d;
             return this;

@@ -220,9 +220,9 @@ namespace SharedProject1.util {
       if (count == 0) {
         throw new ArgumentException();
       }
-      var rand = UnifUnit();
-      var randIndex = (int)(count * rand);
-      // Clamping guards the count*rand product from rounding up to count.
+      var unif = UnifUnit();
+      var randIndex = (int)(count * unif);
+      // Clamping guards the count*unif product from rounding up to count.
       randIndex = Clamp(randIndex, 0, list.Count - 1);
       return list[randIndex];
     }
