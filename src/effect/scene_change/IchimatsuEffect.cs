@@ -121,7 +121,7 @@ namespace SharedProject1.effect.scene_change
 
         public IchimatsuEffectParticle(int tileX, int tileY, int firstWait, int secondWait, Texture2D texture)
         {
-            // The position is the tile centre, which DrawWithSize presumably uses as the anchor.
+            // The position is the tile centre, which DrawWithSize uses as the anchor.
             this.pos = new Vector2(goalSize * (tileX + 0.5f), goalSize * (tileY + 0.5f));
             this.texture = texture;
             this.fadeInOutProcessor = new FadeInOutProcessor(firstWait, secondWait, fadeInTime, fadeOutTime, FadeIn, FadeOut);

@@ -104,7 +104,7 @@ namespace SharedProject1.effect.scene_change
             this.fadeInEasing = EasingDesign.Quart().Out()
                 .StartGoal(this.pos.Y, goalPos.Y).InputRange(0, fadeInTime);
             this.fadeOutEasing = EasingDesign.Quart().In()
-                .StartGoal(goalPos.Y, this.pos.Y).InputRange(0, fadeInTime);
+                .StartGoal(goalPos.Y, this.pos.Y).InputRange(0, fadeOutTime);
 
             this.fadeinoutProcessor = new FadeInOutProcessor(firstWait, secondWait, fadeInTime, fadeOutTime, FadeIn, FadeOut);
         }

@@ -24,12 +24,11 @@ namespace SharedProject1.effect.stage
         public AbilityUpEffect(Player player) : base(Depth.Front, new Vector2(32F))
         {
             this.player = player;
-            Sprite hpSprite = Art.AbilityUpEffect;
-            int num = hpSprite.NumFrame;
+            Sprite abilityUpSprite = Art.AbilityUpEffect;
             // Frames times an interval of 3 times two passes; for example 6 frames give 36.
-            this.effectTimeLen = num * 3 * 2;
+            this.effectTimeLen = abilityUpSprite.NumFrame * 3 * 2;
 
-            anime = new Animation(hpSprite, 3);
+            anime = new Animation(abilityUpSprite, 3);
         }
 
         public override void Draw(SpriteBatch spriteBatch)

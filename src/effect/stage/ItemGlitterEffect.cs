@@ -24,8 +24,7 @@ namespace SharedProject1.effect.stage
             public ItemGlitterEffectParticle(Vector2 pos)
             {
                 this.pos = pos;
-                Sprite texture = Art.GlitterEffect;
-                anime = new ReversibleAnimation(texture, AnimeInterval);
+                anime = new ReversibleAnimation(Art.GlitterEffect, AnimeInterval);
                 anime.Loops = false;
             }
 
@@ -80,10 +79,10 @@ namespace SharedProject1.effect.stage
 
         private void AddParticle()
         {
-            const int MAGFACTOR = 12;
+            const int SpawnRadius = 12;
             Vector2 center = item.position;
-            // Spawns at a random point within radius 12 of the item.
-            Vector2 pos = MyRandom.InteriorCircle(MAGFACTOR, center);
+            // Spawns at a random point within SpawnRadius of the item.
+            Vector2 pos = MyRandom.InteriorCircle(SpawnRadius, center);
             particles.Add(new ItemGlitterEffectParticle(pos));
         }
 

@@ -44,9 +44,8 @@ namespace SharedProject1.effect.stage
             {
                 // Places the aura below the player's feet, or above when gravity is inverted,
                 // offset by the chip height less 6.
-                float oft = player.gravityInvert ? -1 : +1;
-                Vector2 v = player.position + oft * new Vector2(0, Art.Ninja.ChipHeight - 6);
-                return v;
+                float sign = player.gravityInvert ? -1 : +1;
+                return player.position + sign * new Vector2(0, Art.Ninja.ChipHeight - 6);
             }
         }
 
@@ -64,10 +63,10 @@ namespace SharedProject1.effect.stage
         private bool MeetsFinishCondition()
         {
             // True while the player is airborne and not on a ladder.
-            bool x = !player.landing && !player.climbingLadder;
+            bool isAirborne = !player.landing && !player.climbingLadder;
             // Descending relative to gravity: positive Y normally, negative Y when inverted.
-            bool y = player.gravityInvert ? player.velocity.Y < 0 : player.velocity.Y > 0;
-            return !x || y || player.IsDead();
+            bool isFalling = player.gravityInvert ? player.velocity.Y < 0 : player.velocity.Y > 0;
+            return !isAirborne || isFalling || player.IsDead();
         }
     }
 }

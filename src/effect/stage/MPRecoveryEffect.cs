@@ -26,10 +26,9 @@ namespace SharedProject1.effect.stage
         {
             this.player = player;
             Sprite mpSprite = Art.GetMPEffect;
-            int num = mpSprite.NumFrame;
             // Five updates per frame, matching the animation interval; for example 8 frames last
             // 40 units of play time.
-            this.effectTimeLen = num * 5;
+            this.effectTimeLen = mpSprite.NumFrame * 5;
 
             anime = new ReversibleAnimation(mpSprite, 5);
             anime.Loops = false;
