@@ -104,20 +104,20 @@ namespace SharedProject1.entity
                     EventManager.PushPlayingEvent();
                     foreach (string e in EventList)
                     {
-                        Event a;
+                        Event newEvent;
                         if (e.Equals("PlayerPositionSettingEvent"))
                         {
                             // This event is given the door's own position so the player returns in
                             // front of this door.
-                            a = MakeEvent(e + "," + position.X + "," + position.Y);
+                            newEvent = MakeEvent(e + "," + position.X + "," + position.Y);
                         }
                         else
                         {
-                            a = MakeEvent(e);
+                            newEvent = MakeEvent(e);
                         }
-                        if (a != null)
+                        if (newEvent != null)
                         {
-                            EventManager.PushEvent(a);
+                            EventManager.PushEvent(newEvent);
                         }
                     }
                     // Progress is saved synchronously before the stage events are queued, so the
@@ -201,7 +201,7 @@ namespace SharedProject1.entity
         public override void Draw(SpriteBatch spriteBatch)
         {
             sprite.Draw(spriteBatch,position,id);
-            Vector2 p = position + new Vector2(0, 11 + 0);
+            Vector2 p = position + new Vector2(0, 11);
             // Lights sit 11 below the door. With 2 memories they are at ±8, and with 3 at -8, 0
             // and +8, lit left to right as memories are obtained.
             switch (itemMemoryNum)

@@ -32,10 +32,10 @@ namespace SharedProject1.entity.mover
             // stage coordinates.
             this.vertexRatio = new float[obj.polyline.Length];
 
-            Vector2 rel = new Vector2(obj.x, obj.y);
+            Vector2 origin = new Vector2(obj.x, obj.y);
             foreach (var item in obj.polyline)
             {
-                this.vertex.Add(new Vector2(rel.X + item.x, rel.Y + item.y));
+                this.vertex.Add(new Vector2(origin.X + item.x, origin.Y + item.y));
             }
 
             this.length = GetLength();
