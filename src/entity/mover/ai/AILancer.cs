@@ -44,7 +44,6 @@ namespace SharedProject1.entity.mover.ai
             state = new WaitState(this);
             this.atk = atk;
 
-            var param = GameParameter.Enemy.lancer;
             this.DODGE_WIDTH = param.dodge.rangeWidth;
             this.DODGE_HEIGHT = param.dodge.rangeHeight;
             this.ATTACK_RADIUS = param.attackRadius;
@@ -281,8 +280,8 @@ namespace SharedProject1.entity.mover.ai
                 }
                 // The upward speed comes from the parameters: half the flight time times 0.4. For
                 // example moveDistX 32 and speedX 2 give 32/2/2*0.4 = 3.2.
-                var time = (float)(MOVE_DISTANCE_X / SPEED_X) / 2.0f * 0.4f;
-                ai.lancer.velocity = new Vector2( dir * SPEED_X, -time );
+                var jumpSpeedY = MOVE_DISTANCE_X / SPEED_X / 2.0f * 0.4f;
+                ai.lancer.velocity = new Vector2( dir * SPEED_X, -jumpSpeedY );
 
                 departureX = ai.mover.position.X;
                 this.times = times + 1;
@@ -369,7 +368,7 @@ namespace SharedProject1.entity.mover.ai
                     }
                     yield return this;
                 }
-                float futurePlayerPosX = FeaturePlayerPosX(PERIODS[2]);
+                float futurePlayerPosX = FuturePlayerPosX(PERIODS[2]);
                 // The distance to the predicted player X is clamped at zero so the lancer never
                 // moves backwards, with 4 units of overshoot; the speed is capped so the gap
                 // closes within the thrust's duration.
@@ -416,14 +415,14 @@ namespace SharedProject1.entity.mover.ai
                 if (lancer.landing) {
                     // A small hop backwards after the attack: 32/2/2*0.4 = 3.2 upward speed and 2
                     // units away from the player.
-                    var TIME = (float)(TILE_SIZE * 2) / 2.0f / 2.0f * 0.4f;
-                    lancer.velocity = new Vector2( -dir * 2.0f, -TIME );
+                    var hopSpeedY = TILE_SIZE * 2 / 2.0f / 2.0f * 0.4f;
+                    lancer.velocity = new Vector2( -dir * 2.0f, -hopSpeedY );
                 }
 
                 yield return new AdjustState(ai);
             }
 
-            private float FeaturePlayerPosX(int time)
+            private float FuturePlayerPosX(int time)
             {
                 return FuturePlayerPos(ai.stage.player, time).X;
             }

@@ -175,12 +175,12 @@ namespace SharedProject1.entity.mover.ai
 
             Vector2 faceEdgeCenter = mover.position + EdgeCenterRelativePos[faceDir];
             Vector2 backEdgeCenter = mover.position + EdgeCenterRelativePos[Reverse[faceDir]];
-            const float width = 1.0f;
-            const float height = 1.0f;
-            Vector2 var = new Vector2(width, height);
+            const float halfWidth = 1.0f;
+            const float halfHeight = 1.0f;
+            Vector2 halfExtent = new Vector2(halfWidth, halfHeight);
             // A 2 by 2 box at the back edge checks that the wall the mover rests on is still
             // there.
-            var back = new Box(backEdgeCenter - var, backEdgeCenter + var);
+            var back = new Box(backEdgeCenter - halfExtent, backEdgeCenter + halfExtent);
             bool backExist = false;
             foreach (var wall in nearWallList) {
                 if(Collision.on(faceEdgeCenter, wall)) {

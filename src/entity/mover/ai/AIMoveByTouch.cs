@@ -144,12 +144,12 @@ namespace SharedProject1.entity.mover.ai
             bool touchingWall = player.canLeftWallkick || player.canRightWallkick;
             bool sliding = player.sliding;
             bool dead = player.IsDead();
-            bool hangOnHook = player.hook != null ? player.hook.HangOnHook : false;
+            bool hangOnHook = player.hook != null && player.hook.HangOnHook;
             bool hitLadder = player.hitLadder;
             bool climbingLadder = player.climbingLadder;
             // True when the player moves faster than SLIDE_LIMIT relative to the floor; a slide
             // above that speed keeps sliding, below it becomes a crawl.
-            bool isInActiveMovingFloor = Math.Abs(player.velocity.X - player.landVelocity.X) > SLIDE_LIMIT;
+            bool fasterThanSlideLimit = Math.Abs(player.velocity.X - player.landVelocity.X) > SLIDE_LIMIT;
 
             if (player.attackInterval == 0f)
             {
@@ -168,11 +168,11 @@ namespace SharedProject1.entity.mover.ai
                 {
                     ProcessWallKick();
                 }
-                if (!dead && landing && sliding && isInActiveMovingFloor)
+                if (!dead && landing && sliding && fasterThanSlideLimit)
                 {
                     ProcessSliding();
                 }
-                if (!dead && landing && sliding && !isInActiveMovingFloor)
+                if (!dead && landing && sliding && !fasterThanSlideLimit)
                 {
                     ProcessCrawling();
                 }
@@ -694,7 +694,7 @@ namespace SharedProject1.entity.mover.ai
             {
                 inputDirection = 0;
             }
-            player.acceleration.Y = inputDirection * 1.0f;
+            player.acceleration.Y = inputDirection;
 
             player.acceleration.X = 0f;
             player.velocity.X = 0f;

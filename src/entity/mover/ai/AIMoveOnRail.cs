@@ -102,51 +102,51 @@ namespace SharedProject1.entity.mover.ai
             posRatio += dir * rail.speed * Entity.PlaySpeed / rail.length;
             // On a closed rail the last vertex connects back to vertex 0, which sits at ratio 1 on
             // that closing segment.
-            int pathIdxInn = (pathIdx + dir + length) % length;
+            int nextPathIdx = (pathIdx + dir + length) % length;
             while (true)
             {
                 if (posRatio > 1) posRatio -= 1;
                 if (posRatio < 0) posRatio += 1;
                 if (dir == 1)
                 {
-                    if (pathIdxInn == 0)
+                    if (nextPathIdx == 0)
                     {
                         if (IsWithin(rail.vertexRatio[pathIdx], 1, posRatio)) break;
                     }
                     else
                     {
-                        if (IsWithin(rail.vertexRatio[pathIdx], rail.vertexRatio[pathIdxInn], posRatio)) break;
+                        if (IsWithin(rail.vertexRatio[pathIdx], rail.vertexRatio[nextPathIdx], posRatio)) break;
                     }
                 }
                 else
                 {
                     if (pathIdx == 0)
                     {
-                        if (IsWithin(rail.vertexRatio[pathIdxInn], 1, posRatio)) break;
+                        if (IsWithin(rail.vertexRatio[nextPathIdx], 1, posRatio)) break;
                     }
                     else
                     {
-                        if (IsWithin(rail.vertexRatio[pathIdxInn], rail.vertexRatio[pathIdx], posRatio)) break;
+                        if (IsWithin(rail.vertexRatio[nextPathIdx], rail.vertexRatio[pathIdx], posRatio)) break;
                     }
                 }
-                pathIdx = pathIdxInn;
-                pathIdxInn = (pathIdx + dir + length) % length;
+                pathIdx = nextPathIdx;
+                nextPathIdx = (pathIdx + dir + length) % length;
             }
 
             float from = rail.vertexRatio[pathIdx];
-            float to = rail.vertexRatio[pathIdxInn];
+            float to = rail.vertexRatio[nextPathIdx];
             // Segments that touch vertex 0 use ratio 1 at that end so interpolation spans the
             // closing segment.
             if (dir == -1 && pathIdx == 0)
             {
                 from = 1;
             }
-            if (dir == 1 && pathIdxInn == 0)
+            if (dir == 1 && nextPathIdx == 0)
             {
                 to = 1;
             }
 
-            mover.position = ((to - posRatio) * rail.vertex[pathIdx] + (posRatio - from) * rail.vertex[pathIdxInn]) / (to - from);
+            mover.position = ((to - posRatio) * rail.vertex[pathIdx] + (posRatio - from) * rail.vertex[nextPathIdx]) / (to - from);
         }
 
         static bool IsWithin(float range1, float range2, float num)

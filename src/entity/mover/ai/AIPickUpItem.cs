@@ -70,11 +70,11 @@ namespace SharedProject1.entity.mover.ai {
             }
             else if (item is ItemMemory)
             {
-                ItemMemory item2 = (ItemMemory)item;
+                ItemMemory memory = (ItemMemory)item;
 
                 // Indexed by stage number and item id, so both must lie inside the arrays GameData
                 // holds or this throws.
-                GameData.Instance.ItemMemoryPickedUp[item2.StageNumber][item2.Id] = true;
+                GameData.Instance.ItemMemoryPickedUp[memory.StageNumber][memory.Id] = true;
 
                 // The save runs on a worker task while the sound starts, but Wait blocks this
                 // frame until the save has finished.
@@ -108,9 +108,9 @@ namespace SharedProject1.entity.mover.ai {
             {
                 // Scroll flags are indexed by id alone, unlike memory items, which are indexed per
                 // stage.
-                ItemScroll item2 = (ItemScroll)item;
+                ItemScroll scroll = (ItemScroll)item;
 
-                GameData.Instance.ItemScrollPickedUp[item2.Id] = true;
+                GameData.Instance.ItemScrollPickedUp[scroll.Id] = true;
 
                 Task task = new Task(() =>
                 {

@@ -235,7 +235,7 @@ namespace SharedProject1.entity.mover.ai
         }
 
         // レンダリングに使用
-        public bool isLooksLeft()
+        public bool LooksRight()
         {
             if (state == State.WALKING)
             {

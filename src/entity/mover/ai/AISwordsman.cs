@@ -152,15 +152,15 @@ namespace SharedProject1.entity.mover.ai {
             protected Box CalcRegion(float centerX, float centerY, float width, float height)
             {
                 int dir = swordsman.looksLeft ? -1 : 1;
-                Vector2 abc = swordsman.Body.Center;
-                abc.Y += centerY;
+                Vector2 center = swordsman.Body.Center;
+                center.Y += centerY;
                 // The X offset mirrors with facing direction; the Y offset does not.
-                abc.X += dir * centerX;
+                center.X += dir * centerX;
 
-                Vector2 abc2 = new Vector2(width, height);
+                Vector2 size = new Vector2(width, height);
 
-                Vector2 topLeft = abc - abc2 / 2;
-                Vector2 bottomRight = abc + abc2 / 2;
+                Vector2 topLeft = center - size / 2;
+                Vector2 bottomRight = center + size / 2;
                 return new Box(topLeft, bottomRight);
             }
 
@@ -172,8 +172,8 @@ namespace SharedProject1.entity.mover.ai {
                 Player player = this.ai.stage.player;
                 // Aims at the side of the player the swordsman is already on, keeping it from
                 // crossing through the player.
-                int sigh = player.position.X <= swordsman.position.X ? 1 : -1;
-                float targetX = player.position.X + sigh * (player.Body.Width / 2f + //
+                int side = player.position.X <= swordsman.position.X ? 1 : -1;
+                float targetX = player.position.X + side * (player.Body.Width / 2f + //
                   this.swordsman.Body.Width / 2f + dist);
 
                 // 加速
@@ -195,7 +195,7 @@ namespace SharedProject1.entity.mover.ai {
                   this.swordsman.canLeftWallkick || this.swordsman.canRightWallkick;
 
                 // At a speed ratio of 0, facing is never updated.
-                if (!(this.ai.speedXRatio == 0))
+                if (this.ai.speedXRatio != 0)
                 {
                     if (exceptional)
                     {
@@ -510,7 +510,7 @@ namespace SharedProject1.entity.mover.ai {
                 swordsman.looksLeft = player.position.X - swordsman.position.X < 0;
 
                 // Rush velocity is capped one way only, between land velocity and the rush speed.
-                int sighDir = swordsman.looksLeft ? -1 : 1;
+                int rushDir = swordsman.looksLeft ? -1 : 1;
 
                 if (swordsman.looksLeft)
                 {
@@ -523,7 +523,7 @@ namespace SharedProject1.entity.mover.ai {
                     swordsman.minimumVelocity.X = swordsman.landVelocity.X;
                 }
 
-                swordsman.velocity.X += param.attackingRushInitSpeed * sighDir;
+                swordsman.velocity.X += param.attackingRushInitSpeed * rushDir;
                 ai.anime.ChangeAttackAnime();
                 Sound.Sword.Play();
             }

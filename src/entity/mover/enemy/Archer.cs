@@ -53,7 +53,7 @@ namespace SharedProject1.entity.mover.enemy
             glowEffect.Draw(spriteBatch);
             // Facing is taken from the shooting AI, not from velocity, so the archer faces its
             // target even while standing still.
-            anime.Draw(spriteBatch, position, aiShotArrow.isLooksLeft() ? SpriteEffects.FlipHorizontally : SpriteEffects.None);
+            anime.Draw(spriteBatch, position, aiShotArrow.LooksRight() ? SpriteEffects.FlipHorizontally : SpriteEffects.None);
         }
 
         /// <summary>
