@@ -23,17 +23,17 @@ namespace SharedProject1.entity.mover.enemy
         }
 
         /// <summary>
-        /// Initial is the launch velocity; gravity then bends it into an arc.
+        /// initialVelocity is the launch velocity; gravity then bends it into an arc.
         /// </summary>
-        public Arrow(Stage stage, Vector2 position, Vector2 Initial)
-                : base(stage, 999999)
+        public Arrow(Stage stage, Vector2 position, Vector2 initialVelocity)
+                : base(stage, HP_INVINCIBLE)
         {
             SetSize(new Vector2(16, 16));
             this.position = position;
             sprite = Art.Arrow;
             anime = new ReversibleAnimation(sprite, ANIME_INTERVAL);
-            velocity.X = Initial.X;
-            velocity.Y = Initial.Y;
+            velocity.X = initialVelocity.X;
+            velocity.Y = initialVelocity.Y;
 
             EnemyParameter.ArcherParameter param = GameParameter.Enemy.archer;
 

@@ -20,16 +20,16 @@ namespace SharedProject1.entity.mover.enemy
         /// cannonId must be in the range 0 to 7.
         /// </summary>
         public Vector2[] DIRECTION = { new Vector2(0, -1),
-                                       new Vector2((float)0.707, (float)-0.707),
+                                       new Vector2(0.707f, -0.707f),
                                        new Vector2(1, 0),
-                                       new Vector2((float)0.707, (float)0.707),
+                                       new Vector2(0.707f, 0.707f),
                                        new Vector2(0, 1),
-                                       new Vector2((float)-0.707, (float)0.707),
+                                       new Vector2(-0.707f, 0.707f),
                                        new Vector2(-1, 0),
-                                       new Vector2((float)-0.707, (float)-0.707)
+                                       new Vector2(-0.707f, -0.707f)
         };
 
-        public Cannon_bullet(Stage stage, Vector2 position, float speed, int cannonId) : base(stage, 999999)
+        public Cannon_bullet(Stage stage, Vector2 position, float speed, int cannonId) : base(stage, HP_INVINCIBLE)
         {
             SetSize(new Vector2(16, 16));
             this.position = position;

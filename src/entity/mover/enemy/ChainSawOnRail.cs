@@ -21,7 +21,7 @@ namespace SharedProject1.entity.mover.enemy
         private readonly ReversibleAnimation anime;
 
         public ChainSawOnRail(Stage stage, Rail rail)
-                : base(stage, 999999)
+                : base(stage, HP_INVINCIBLE)
         {
             sprite = Art.ChainSawOnRail;
             SetSize(new Vector2(16, 16));

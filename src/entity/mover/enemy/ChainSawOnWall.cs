@@ -32,7 +32,7 @@ namespace SharedProject1.entity.mover.enemy
         private readonly AIMoveAlongWall aiMoveAlongWall;
 
         public ChainSawOnWall(Stage stage, Vector2 position, bool movesRightFirst)
-                : base(stage, 999999)
+                : base(stage, HP_INVINCIBLE)
         {
             this.position = position;
             sprite = Art.ChainSaw;

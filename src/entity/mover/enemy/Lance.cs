@@ -21,7 +21,7 @@ namespace SharedProject1.entity.mover.enemy
         private static readonly int TILE_SIZE = 16;
         private const float HANDLE_POS_RATIO = 0.1f;
 
-        public Lance(Lancer lancer) : base(lancer.stage, 999999)
+        public Lance(Lancer lancer) : base(lancer.stage, HP_INVINCIBLE)
         {
             this.lancer = lancer;
             SetSize(new Vector2(30, 10) * TILE_SIZE);

@@ -25,7 +25,7 @@ namespace SharedProject1.entity.mover.enemy
         /// throws.
         /// </summary>
         public Needle(Stage stage, Vector2 position, int needleId, Type type)
-            : base(stage, 999999)
+            : base(stage, HP_INVINCIBLE)
         {
             // Spikes are placed freely in the level, so wall collision is turned off.
             canHitWall = false;

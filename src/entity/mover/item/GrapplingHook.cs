@@ -249,17 +249,17 @@ namespace SharedProject1.entity.mover.item
 					hook.ropeLength = hook.MIN_ROPE_DISTANCE;
 				}
 				if (hook.ropeLength > hook.MAX_ROPE_DISTANCE) hook.ropeLength = hook.MAX_ROPE_DISTANCE;
-				Vector2 leftTopRope = Vector2.Normalize(hookTip.position - hook.position);
-				hookTip.position = hook.position + leftTopRope * hook.ropeLength;
-				// vecRope is the rope direction turned 90 degrees, the tangent of the swing.
-				Vector2 vecRope = new Vector2(leftTopRope.Y, -leftTopRope.X);
+				Vector2 ropeDirection = Vector2.Normalize(hookTip.position - hook.position);
+				hookTip.position = hook.position + ropeDirection * hook.ropeLength;
+				// ropeTangent is the rope direction turned 90 degrees, the tangent of the swing.
+				Vector2 ropeTangent = new Vector2(ropeDirection.Y, -ropeDirection.X);
 				hookTip.acceleration.Y = mover.GRAVITY;
 				hookTip.acceleration.X = 0;
 				if (hook.SetPayerPositionToTip) {
 					// Keeping only the tangent parts of acceleration and velocity makes the player
 					// swing on a fixed-length rope.
-					player.acceleration = hookTip.acceleration = Vector2.Dot(vecRope, player.acceleration) * vecRope;
-					player.velocity = hookTip.velocity = Vector2.Dot(vecRope, hookTip.velocity) * vecRope;
+					player.acceleration = hookTip.acceleration = Vector2.Dot(ropeTangent, player.acceleration) * ropeTangent;
+					player.velocity = hookTip.velocity = Vector2.Dot(ropeTangent, hookTip.velocity) * ropeTangent;
 					hookTip.UpdatePosition();
 					player.velocity = hookTip.position - player.position;
 					player.position += (hookTip.position - player.position) / 2;	// Add result of UpdatePosition() because it is not enough for defeating slipping.

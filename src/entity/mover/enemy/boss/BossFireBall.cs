@@ -32,7 +32,7 @@ namespace SharedProject1.entity.mover.enemy.boss
                 timer = 90f;
             }
 
-            AddAI(new AIChaseBossMouse(this, head));
+            AddAI(new AIChaseBossMouth(this, head));
         }
 
         public override void Update()
@@ -66,18 +66,18 @@ namespace SharedProject1.entity.mover.enemy.boss
         /// Overwrites the position every frame with the head's mouth, so any velocity the fireball
         /// has never moves it.
         /// </summary>
-        private class AIChaseBossMouse : AI
+        private class AIChaseBossMouth : AI
         {
             private BossHead head;
 
-            public AIChaseBossMouse(Mover mover, BossHead head) : base(mover)
+            public AIChaseBossMouth(Mover mover, BossHead head) : base(mover)
             {
                 this.head = head;
             }
 
             public override void Update()
             {
-                mover.position = head.GetMousePosition();
+                mover.position = head.GetMouthPosition();
             }
         }
     }

@@ -34,8 +34,7 @@ namespace SharedProject1.entity.mover.enemy.boss
         /// </summary>
         private Vector2 GetPositionOfRoot()
         {
-            Vector2 positionOfRoot = new Vector2((float)Math.Cos(orientation - Math.PI / 2) * 24f, (float)Math.Sin(orientation - Math.PI / 2) * 24f);
-            return positionOfRoot;
+            return new Vector2((float)Math.Cos(orientation - Math.PI / 2) * 24f, (float)Math.Sin(orientation - Math.PI / 2) * 24f);
         }
 
         public override void Draw(SpriteBatch spriteBatch)

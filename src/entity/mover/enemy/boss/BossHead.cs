@@ -191,7 +191,7 @@ namespace SharedProject1.entity.mover.enemy.boss
             switch (item)
             {
                 case ITEM.FIRE:
-                    AddEntity(new BossFire(stage, GetMousePosition(),
+                    AddEntity(new BossFire(stage, GetMouthPosition(),
                         new Vector2((float) Math.Cos(orientation), (float) Math.Sin(orientation)) * 10));
                     break;
                 case ITEM.FIRE_BALL:
@@ -216,7 +216,7 @@ namespace SharedProject1.entity.mover.enemy.boss
 
         public void ShootFirePiller(Vector2 velocity, bool isRed)
         {
-            AddEntity(new BossCharcoal(stage, GetMousePosition(), velocity, isRed));
+            AddEntity(new BossCharcoal(stage, GetMouthPosition(), velocity, isRed));
         }
 
         public void MakeSeaOfFire(Vector2 position)
@@ -250,7 +250,7 @@ namespace SharedProject1.entity.mover.enemy.boss
 
         }
 
-        public Vector2 GetMousePosition()
+        public Vector2 GetMouthPosition()
         {
             // A point 32 units from the centre, angled about 0.72 rad off the facing, mirrored
             // when flipped; fire and charcoal spawn here.

@@ -30,7 +30,7 @@ namespace SharedProject1.entity.mover.item.magic
 		{
 			if (Input.CurrentUI is GameUI) {
 				((GameUI) Input.CurrentUI).ShouldDrawMagicIcons[2] = true;
-			};
+			}
 			AddDebugMessage("Glider Magic");
 			// Gliding only while falling in the air and off walls; holding down or using an item
 			// stops it.

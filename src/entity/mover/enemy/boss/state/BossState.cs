@@ -80,32 +80,32 @@ namespace SharedProject1.entity.mover.enemy.boss.state
     {
 
         /// <summary>
-        /// Angles are in radians: 1.5707964 is π/2 and 6.2831855 is 2π. Facing left, the angle is
-        /// moved into the left half from π/2 upward. Facing right, it is moved the same way and
-        /// then anything above π/2 is cut to π/2.
+        /// Angles are in radians. Facing left, the angle is moved into the left half from π/2
+        /// upward. Facing right, it is moved the same way and then anything above π/2 is cut to
+        /// π/2.
         /// </summary>
         private float LimitAngleToPlayer(float angleToPlayer, bool looksLeft)
         {
             if (looksLeft)
             {
-                if (angleToPlayer < -1.5707964f)
+                if (angleToPlayer < -MathHelper.PiOver2)
                 {
-                    angleToPlayer += 6.2831855f;
+                    angleToPlayer += MathHelper.TwoPi;
                 }
-                if (angleToPlayer < 1.5707964f)
+                if (angleToPlayer < MathHelper.PiOver2)
                 {
-                    angleToPlayer = 1.5707964f;
+                    angleToPlayer = MathHelper.PiOver2;
                 }
             }
             else
             {
-                if (angleToPlayer < -1.5707964f)
+                if (angleToPlayer < -MathHelper.PiOver2)
                 {
-                    angleToPlayer += 6.2831855f;
+                    angleToPlayer += MathHelper.TwoPi;
                 }
-                if (angleToPlayer > 1.5707964f)
+                if (angleToPlayer > MathHelper.PiOver2)
                 {
-                    angleToPlayer = 1.5707964f;
+                    angleToPlayer = MathHelper.PiOver2;
                 }
             }
             return angleToPlayer;
@@ -154,7 +154,7 @@ namespace SharedProject1.entity.mover.enemy.boss.state
                 yield return head;
             }
             Player player = head.stage.player;
-            float angleToPlayer = (float)System.Math.Atan2(player.position.Y - head.GetMousePosition().Y, player.position.X - head.GetMousePosition().X);
+            float angleToPlayer = (float)System.Math.Atan2(player.position.Y - head.GetMouthPosition().Y, player.position.X - head.GetMouthPosition().X);
             // placedLeft is negated because a head placed on the left looks right.
             angleToPlayer = LimitAngleToPlayer(angleToPlayer, !head.placedLeft);
             for (float i = 0f; i < 20f; i += Mover.PlaySpeed)
@@ -173,7 +173,7 @@ namespace SharedProject1.entity.mover.enemy.boss.state
 
             for (float i = 0f; i < 40f; i += Mover.PlaySpeed)
             {
-                angleToPlayer = (float)System.Math.Atan2(player.position.Y - head.GetMousePosition().Y, player.position.X - head.GetMousePosition().X);
+                angleToPlayer = (float)System.Math.Atan2(player.position.Y - head.GetMouthPosition().Y, player.position.X - head.GetMouthPosition().X);
                 angleToPlayer = LimitAngleToPlayer(angleToPlayer, !head.placedLeft);
                 if (Mover.PlaySpeed > 0.001f)
                 {
@@ -350,10 +350,10 @@ namespace SharedProject1.entity.mover.enemy.boss.state
             {
                 // Flies at 10 px per frame to the stage centre. Stopping within about 10 px (101
                 // is just over 10²) means a 10 px step cannot overshoot forever.
-                Vector2 targetPosition = new Vector2(head.stage.Width * head.stage.chipSize / 2, head.stage.Height * head.stage.chipSize / 2) - head.position;
-                head.velocity = Vector2.Normalize(targetPosition) * 10f;
+                Vector2 toTarget = new Vector2(head.stage.Width * head.stage.chipSize / 2, head.stage.Height * head.stage.chipSize / 2) - head.position;
+                head.velocity = Vector2.Normalize(toTarget) * 10f;
                 head.orientation = GetHeadOrientation(head);
-                if (targetPosition.LengthSquared() < 101f)
+                if (toTarget.LengthSquared() < 101f)
                 {
                     reachPosition = true;
                 }
@@ -404,34 +404,34 @@ namespace SharedProject1.entity.mover.enemy.boss.state
             {
                 nextState = MyRandom.UnifInt(6, 8);
             }
-            Vector2 targetPosition_;
+            Vector2 targetPosition;
             // Each attack starts at the first vertex of its rail, chosen by side. State 9 starts
             // at a third of the stage height.
             switch (nextState)
             {
                 case 6:
-                    targetPosition_ = head.rails[head.placedLeft ? 15 : 14].vertex[0];
+                    targetPosition = head.rails[head.placedLeft ? 15 : 14].vertex[0];
                     break;
                 case 7:
-                    targetPosition_ = head.rails[head.placedLeft ? 17 : 16].vertex[0];
+                    targetPosition = head.rails[head.placedLeft ? 17 : 16].vertex[0];
                     break;
                 case 8:
-                    targetPosition_ = head.rails[head.placedLeft ? 21 : 20].vertex[0];
+                    targetPosition = head.rails[head.placedLeft ? 21 : 20].vertex[0];
                     break;
                 case 9:
-                    targetPosition_ = new Vector2(head.stage.Width * head.stage.chipSize / 2, head.stage.Height * head.stage.chipSize / 3);
+                    targetPosition = new Vector2(head.stage.Width * head.stage.chipSize / 2, head.stage.Height * head.stage.chipSize / 3);
                     break;
                 default:
-                    targetPosition_ = Vector2.Zero;
+                    targetPosition = Vector2.Zero;
                     break;
             }
             reachPosition = false;
             while (!reachPosition)
             {
-                Vector2 targetPosition = targetPosition_ - head.position;
-                head.velocity = Vector2.Normalize(targetPosition) * 10f;
+                Vector2 toTarget = targetPosition - head.position;
+                head.velocity = Vector2.Normalize(toTarget) * 10f;
                 head.orientation = GetHeadOrientation(head);
-                if (targetPosition.LengthSquared() < 101f)
+                if (toTarget.LengthSquared() < 101f)
                 {
                     reachPosition = true;
                 }
