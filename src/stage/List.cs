@@ -68,7 +68,7 @@ namespace SharedProject1.stage
             }
             if (entity is MoverHook || entity is BossHornHook || entity is SignBoard || entity is Button ||
                 entity is Fountain || entity is StrawManMagic.StrawMan || entity is StageDoor ||
-                entity is StageVanishingWall ||entity is AIApproachHealMagicPoint.RangeBox||entity is StageSelectWay||entity is StageVanishingWall)
+                entity is StageVanishingWall ||entity is AIApproachHealMagicPoint.RangeBox||entity is StageSelectWay)
             {
                 return 4;
             }

@@ -335,12 +335,11 @@ namespace SharedProject1.stage
             else if (entity is Fountain) { fountains.Add(entity as Fountain); }
             else if (entity is StageDoor) { stageDoors.Add(entity as StageDoor); }
 
-            int drawn = 0;
             // One entity can go into several of these draw groups. The per-type lists above only
             // decide update and collision handling.
-            if (IsForeground(entity)) { foreground[(int)entity.position.Y / chipSize][(int)entity.position.X / chipSize].Add(entity); drawn++; }
-            if (IsCharacter(entity)) { characters.Add(entity); drawn++; }
-            if (IsBackground(entity)) { background[(int)entity.position.Y / chipSize][(int)entity.position.X / chipSize].Add(entity); drawn++; }
+            if (IsForeground(entity)) { foreground[(int)entity.position.Y / chipSize][(int)entity.position.X / chipSize].Add(entity); }
+            if (IsCharacter(entity)) { characters.Add(entity); }
+            if (IsBackground(entity)) { background[(int)entity.position.Y / chipSize][(int)entity.position.X / chipSize].Add(entity); }
         }
 
         private static bool IsForeground(Entity entity)

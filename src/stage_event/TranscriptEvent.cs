@@ -114,14 +114,14 @@ namespace SharedProject1.stage_event
 
 
             // Captured before SetStage, because afterwards stage refers to the new stage.
-            var stgNum = stage.StageNumber;
+            var clearedStageNum = stage.StageNumber;
             EventManager.SetStage(stageNum);
             SetPlayerCanControl(false);
 
             InitCameraPosition(player.position);
 
 
-            var door = SearchStageDoor(stgNum);
+            var door = SearchStageDoor(clearedStageNum);
             if (door != null && !alreadyCleared)
             {
                 door.isBlink = true;
@@ -324,10 +324,10 @@ namespace SharedProject1.stage_event
         private int stageNum;
         private int[] mapList;
 
-        public TutorialEvent(int stageNum, int[] args)
+        public TutorialEvent(int stageNum, int[] mapList)
         {
             this.stageNum = stageNum;
-            mapList = args;
+            this.mapList = mapList;
         }
 
         public override IEnumerable<EventManager.Message> Update()

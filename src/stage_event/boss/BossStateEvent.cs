@@ -121,7 +121,7 @@ namespace SharedProject1.stage_event.boss
             // the play speed is.
             for (var t = 0f; t < TIME_MAX; t += Entity.PlaySpeed)
             {
-                player.velocity.X = toLeft ? -Entity.PlaySpeed*1 : Entity.PlaySpeed*1;
+                player.velocity.X = toLeft ? -Entity.PlaySpeed : Entity.PlaySpeed;
                 SetCameraPosition(player.position);
 
                 if (stage.boss.Tail.hp <= 0)
