@@ -59,10 +59,10 @@ namespace SharedProject1.ui
             HPBarDrawTime = 0;
             MPBarDrawTime = 0;
             shouldNinjaUIDraw = true;
-            // The scroll gesture's arrow length is 4/15 of the screen height, centred on the
-            // attack button.
-            int scrollArrowLength = (int)(Game1.ScreenSize.Y * 4 / 15);
-            scrollMagic = new ScrollMagic(scrollArrowLength, new Vector2(AttackButton.rect.Center.X, AttackButton.rect.Center.Y));
+            // The scroll gesture's points are 4/15 of the screen height apart, and the last of them
+            // sits on the attack button.
+            int scrollPointSpacing = (int)(Game1.ScreenSize.Y * 4 / 15);
+            scrollMagic = new ScrollMagic(scrollPointSpacing, new Vector2(AttackButton.rect.Center.X, AttackButton.rect.Center.Y));
             VectorArrow = new VectorArrow();
 
             moveDirection = Vector2.Zero;
@@ -216,9 +216,8 @@ namespace SharedProject1.ui
                     case TouchState.End:
 
                         // Angle of the swipe from its oldest buffered position to the newest, with
-                        // Y negated so that an upward swipe gives a positive angle; the value is
-                        // in radians despite the name.
-                        double Distance = Math.Atan2(
+                        // Y negated so that an upward swipe gives a positive angle, in radians.
+                        double swipeAngle = Math.Atan2(
                             Input.touches[moveId].Positions[0].Y - Input.touches[moveId].Positions[Input.MOUSE_DELAY_FRAME - 1].Y,
                             -Input.touches[moveId].Positions[0].X + Input.touches[moveId].Positions[Input.MOUSE_DELAY_FRAME - 1].X
                         );
@@ -231,16 +230,16 @@ namespace SharedProject1.ui
                             // gives X = 1, beyond 112.5 degrees gives X = -1, and the band in
                             // between gives 0. For example, a swipe at 45 degrees gives X = 1 and
                             // Y = -1.
-                            moveDirection.X = (Distance < 67.5 * Math.PI / 180 && Distance > 67.5 * Math.PI / 180 * (-1)) ? 1 : ((Distance > 112.5 * Math.PI / 180 || Distance < 112.5 * Math.PI / 180 * (-1)) ? -1 : 0);
+                            moveDirection.X = (swipeAngle < 67.5 * Math.PI / 180 && swipeAngle > 67.5 * Math.PI / 180 * (-1)) ? 1 : ((swipeAngle > 112.5 * Math.PI / 180 || swipeAngle < 112.5 * Math.PI / 180 * (-1)) ? -1 : 0);
                             // Y follows screen coordinates: an upward swipe (angle between 22.5
                             // and 157.5 degrees) gives -1 and a downward one gives 1.
-                            moveDirection.Y = (Distance > -157.5 * Math.PI / 180 && Distance < -22.5 * Math.PI / 180) ? 1 : ((Distance > 22.5 * Math.PI / 180 && Distance < 157.5 * Math.PI / 180) ? -1 : 0);
+                            moveDirection.Y = (swipeAngle > -157.5 * Math.PI / 180 && swipeAngle < -22.5 * Math.PI / 180) ? 1 : ((swipeAngle > 22.5 * Math.PI / 180 && swipeAngle < 157.5 * Math.PI / 180) ? -1 : 0);
                             VectorArrow.setVisible();
                         }
                         // The arrow angle is negated again to go back to screen rotation, then
                         // snapped to the centre of one of the eight 45-degree sectors by
                         // convertAngle.
-                        VectorArrowAngle = -1 * convertAngle(Distance);
+                        VectorArrowAngle = -1 * convertAngle(swipeAngle);
                         break;
                 }
             }
@@ -457,8 +456,8 @@ namespace SharedProject1.ui
                 tmpColor.B = (byte)tmp;
                 tmpColor.A = (byte)tmp;
                 // PlayerHP must be a valid index into Menu_Heart.
-                Texture2D ninjaShow = Art.Menu_Heart[PlayerHP];
-                spriteBatch.Draw(ninjaShow, new Rectangle((int)Game1.ScreenSize.X / 2, (int)Game1.ScreenSize.Y * 2 / 5 - ninjaShow.Height / 2, ninjaShow.Width, ninjaShow.Height), tmpColor);
+                Texture2D heartImage = Art.Menu_Heart[PlayerHP];
+                spriteBatch.Draw(heartImage, new Rectangle((int)Game1.ScreenSize.X / 2, (int)Game1.ScreenSize.Y * 2 / 5 - heartImage.Height / 2, heartImage.Width, heartImage.Height), tmpColor);
             }
         }
 
@@ -473,8 +472,8 @@ namespace SharedProject1.ui
                 tmpColor.A = (byte)tmp;
                 // MP is rounded to the nearest ten to choose an image. For example, 44 gives index
                 // 4 and 45 gives index 5.
-                Texture2D ninjaShow = Art.Menu_Scroll[(PlayerMP + 5) / 10];
-                spriteBatch.Draw(ninjaShow, new Rectangle((int)Game1.ScreenSize.X / 2 - ninjaShow.Width, (int)Game1.ScreenSize.Y * 2 / 5 - ninjaShow.Height / 2, ninjaShow.Width, ninjaShow.Height), tmpColor);
+                Texture2D scrollImage = Art.Menu_Scroll[(PlayerMP + 5) / 10];
+                spriteBatch.Draw(scrollImage, new Rectangle((int)Game1.ScreenSize.X / 2 - scrollImage.Width, (int)Game1.ScreenSize.Y * 2 / 5 - scrollImage.Height / 2, scrollImage.Width, scrollImage.Height), tmpColor);
             }
         }
 

@@ -535,7 +535,7 @@ namespace SharedProject1.ui
             // Magic is rounded to the nearest ten. For example, 34 gives (34 + 5) / 10 = 3 and 35
             // gives 4.
             spritebatch.Draw(Art.Menu_Scroll[(int)(player.MagicPoint + 5.0f) / 10], new Rectangle((int)(menuUISizeX * 18.5), (int)(menuUISizeY * 6.5), menuUISizeX * 6, menuUISizeX * 6), Color.White);
-            spritebatch.Draw(Art.Menu_Disc, new Rectangle((int)(menuUISizeX * 8.5), (int)menuUISizeY * 15 , menuUISizeX * 4, menuUISizeX * 4), Color.SkyBlue);
+            spritebatch.Draw(Art.Menu_Disc, new Rectangle((int)(menuUISizeX * 8.5), menuUISizeY * 15 , menuUISizeX * 4, menuUISizeX * 4), Color.SkyBlue);
             // The string is centred on its position, and its scale follows the grid unit: 0.8 at
             // 16 pixels per unit.
             spritebatch.DrawString(Art.UIFont, PickedMemoryCount, new Vector2(menuUISizeX * (20), menuUISizeX * (17)), 

@@ -81,7 +81,7 @@ namespace SharedProject1.ui
                     lineTable[o][i] = true;
 
                     lastPointId = i;
-                    order += String.Join("", i.ToString());
+                    order += i.ToString();
 
                     isAvailable[i] = false;
                     ScrollPoint[i].isLinked = true;

@@ -541,7 +541,7 @@ namespace SharedProject1.ui
             colorLeft.R = (byte)((float)colorValue / 4);
             colorLeft.G = (byte)((float)colorValue / 4);
             colorLeft.B = (byte)((float)colorValue / 4);
-            colorLeft.A = (byte)((float)colorValue);
+            colorLeft.A = (byte)colorValue;
             spritebatch.Draw(background, leftScreen, colorLeft);
             // While fading, only the background is drawn.
             if (colorValue != 192)
