@@ -137,8 +137,8 @@ namespace SharedProject1.game_parameter
         }
 
         /// <summary>
-        /// Swordsman settings. Many values come in base and Bias pairs, probably so each instance
-        /// can vary around the base.
+        /// Swordsman settings. Many values come in base and Bias pairs: each swordsman varies
+        /// around the base by a random share of the Bias.
         /// </summary>
         [DataContract]
         public class SwordsmanParameter
