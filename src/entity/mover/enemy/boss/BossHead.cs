@@ -489,7 +489,8 @@ namespace SharedProject1.entity.mover.enemy.boss
             sprite = Art.BossFire;
             SetSize(new Vector2(32, 22));
             flaring = new Animation(sprite, 2, 0, 1, 0);
-            // AIVanish ends the fire at a wall, floor or ceiling; the hit sound plays on the frame it expires.
+            // AIVanish ends the fire at a wall, floor or ceiling; the hit sound plays on the frame
+            // it expires.
             AddAI(new AIMoveStraight(this, direction));
             AddAI(new AITouchDamage(this, DAMAGE));
             AddAI(new AIVanish(this));
